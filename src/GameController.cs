@@ -39,7 +39,7 @@ public class GameController : MonoBehaviour
 	{
 		// Initialize
 		weaponController = GameObject.Find("Player").GetComponent(typeof(WeaponController)) as WeaponController;
-		weaponController.activeWeapon = WeaponController.Weapons.BURN;
+		weaponController.activeWeapon = (mode == MEDITATION) ? WeaponController.Weapons.ZPUSH : WeaponController.Weapons.BURN;
 		
 		// Start regulator
 		InvokeRepeating("ReloadObject", 0, 0.2f);

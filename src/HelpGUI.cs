@@ -2,7 +2,7 @@
 using System;
 using System.Collections;
 // M A I N   C l a s s  #############################################################
-[RequireComponent(typeof(HelpController))]
+[UnityEngine.RequireComponent(typeof(HelpController))]
 [Serializable]
 public class HelpGUI : UnityEngine.MonoBehaviour
 {

@@ -3,19 +3,6 @@ using System.Globalization;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
-/// <summary>
-/// Panel states. Port scan and headset callbacks below move between them, and OnGUI draws one panel
-/// per state.
-/// </summary>
-enum State {
-	Disconnected,
-  	Scanning,
-  	Connected,
-  	ReconnectCountdown,
-  	Reconnecting,
-  	DisconnectRequested
-};
-
 [Serializable]
 public class SignalQualityMeter : MonoBehaviour {
 	// A set of images showing increasing signal quality

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The power bars under the name that HelpGUI finds them by.
+/// </summary>
+public class Equalizer : PowerSpectrumGraph {
+}
