@@ -38,9 +38,10 @@ public static class Play {
 		Engine.Frame(0.02f);
 	}
 
+	// The key's frame, and one more for what the scripts change after it
 	public static void Key (string key) {
 		Engine.Key(key);
-		Engine.Frame(0.02f);
+		Frames(0.04f);
 	}
 
 	/// <summary>
