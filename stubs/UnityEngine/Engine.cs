@@ -229,7 +229,7 @@ public static class Engine {
 			return;
 		}
 		foreach (GameObject go in objects.ToList())
-			if (!go.destroyed && !go.Root.prefab && !go.Root.kept) DestroyNow(go);
+			if (!go.destroyed && !go.Root.kept) DestroyNow(go);
 		Application.loadedLevel = index;
 		Application.loadedLevelName = Levels[index].name;
 		List<MonoBehaviour> built = toAwake = new List<MonoBehaviour>();

@@ -240,8 +240,6 @@ public class Transform : Component {
 			position = world;
 		}
 	}
-
-	public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 }
 
 public class Rigidbody : Component {
@@ -278,8 +276,7 @@ public class LineRenderer : Renderer {
 
 public class ParticleEmitter : Component {
 	public bool emit = true;
-	public int particleCount;
-	public void Emit(int count) { particleCount += count; }
+	public void Emit(int count) {}
 }
 
 public class AudioClip : Object {

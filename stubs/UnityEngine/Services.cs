@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: time, screen, input, application, player preferences and the log.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -9,11 +8,9 @@ using System.Linq;
 namespace UnityEngine {
 
 public static class Time {
-	static readonly Stopwatch clock = Stopwatch.StartNew();
 	public static float time { get; internal set; }
 	public static float deltaTime { get; internal set; }
 	public static int frameCount { get; internal set; }
-	public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 }
 
 public static class Screen {
@@ -97,22 +94,14 @@ public static class PlayerPrefs {
 		File.WriteAllLines(Engine.PrefsFile, Values.Select(p => p.Key + "=" + p.Value));
 	}
 
-	static void Set(string key, string value) { Values[key] = value.Replace("\r", "").Replace("\n", " "); Save(); }
 	public static bool HasKey(string key) { return Values.ContainsKey(key); }
 	public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 	public static void DeleteAll() { Values.Clear(); Save(); }
-	public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-	public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-	public static void SetString(string key, string value) { Set(key, value); }
+	public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
 	public static int GetInt(string key, int defaultValue = 0)
 	{
 		return Values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
 	}
-	public static float GetFloat(string key, float defaultValue = 0)
-	{
-		return Values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-	}
-	public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 }
 
 public static class Debug {

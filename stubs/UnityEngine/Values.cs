@@ -29,7 +29,6 @@ public struct Vector3 {
 	public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 	public Vector3 normalized { get { return Normalize(this); } }
 	public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
-	public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 	public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 	public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 	public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -53,8 +52,6 @@ public struct Color {
 	public static Color white { get { return new Color(1, 1, 1); } }
 	public static Color black { get { return new Color(0, 0, 0); } }
 	public static Color clear { get { return new Color(0, 0, 0, 0); } }
-	public static Color red { get { return new Color(1, 0, 0); } }
-	public static Color green { get { return new Color(0, 1, 0); } }
 	public static Color Lerp(Color a, Color b, float t)
 	{
 		t = Mathf.Clamp(t, 0, 1);
@@ -123,16 +120,11 @@ public static class Mathf {
 	public const float Infinity = float.PositiveInfinity;
 	public static float Sin(float f) { return (float)Math.Sin(f); }
 	public static float Cos(float f) { return (float)Math.Cos(f); }
-	public static float Abs(float f) { return Math.Abs(f); }
 	public static float Log10(float f) { return (float)Math.Log10(f); }
 	public static float Min(float a, float b) { return a < b ? a : b; }
 	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
-	public static int Max(int a, int b) { return a > b ? a : b; }
 	public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-	public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
-	public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
-	public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
 	// A critically damped spring toward target, stepped by Time.deltaTime.
 	public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime)
