@@ -221,7 +221,7 @@ public class DataController : MonoBehaviour {
 	/// Packets: two 0xAA sync bytes, a payload length up to 169, the payload, and a checksum equal to
 	/// the low byte of the ones' complement of the payload's sum. Packets that fail it are dropped.
 	/// </summary>
-	public static void ReadPackets (Stream stream, ConcurrentQueue<byte[]> payloads) {
+	private static void ReadPackets (Stream stream, ConcurrentQueue<byte[]> payloads) {
 		while( true ) {
 			if( NextByte(stream) != 0xAA || NextByte(stream) != 0xAA ) continue;
 
@@ -246,7 +246,7 @@ public class DataController : MonoBehaviour {
 	/// Rows of the payload: any number of 0x55 extended-code bytes, a code, a length byte for codes
 	/// 0x80 and above, then the value. Extended and unknown codes are skipped by their length.
 	/// </summary>
-	public static void Parse (byte[] payload, HeadsetData data) {
+	private static void Parse (byte[] payload, HeadsetData data) {
 		int i = 0;
 		while( i < payload.Length ) {
 			int extendedLevel = 0;
