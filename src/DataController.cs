@@ -27,7 +27,7 @@ public class HeadsetData {
 public class DataController : MonoBehaviour {
 
 	public HeadsetData headsetData = new HeadsetData();
-	public float queryTimeout = 5; // seconds to wait for a candidate's first packet
+	private float queryTimeout = 5; // seconds to wait for a candidate's first packet
 	public float silenceTimeout = 5; // seconds of silence that count as a lost headset
 	public string connectorAddress = String.Empty; // when set, host:port names go here instead
 
