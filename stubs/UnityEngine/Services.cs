@@ -29,10 +29,7 @@ public static class Screen {
 }
 
 public enum KeyCode {
-	None, Backspace, Tab, Return, Escape, Space, BackQuote,
-	Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-	A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-	UpArrow, DownArrow, RightArrow, LeftArrow, F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+	None, Escape, BackQuote, M, UpArrow, DownArrow, RightArrow, LeftArrow
 }
 
 public static class Input {
@@ -44,15 +41,14 @@ public static class Input {
 
 	static readonly Dictionary<string, KeyCode> names = new Dictionary<string, KeyCode> {
 		{ "left", KeyCode.LeftArrow }, { "right", KeyCode.RightArrow }, { "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow },
-		{ "`", KeyCode.BackQuote }, { "enter", KeyCode.Return }
+		{ "`", KeyCode.BackQuote }
 	};
 
-	// A KeyCode name (any case) or a Unity key name: "left", "escape", "m", "1", "`", "f1".
+	// A KeyCode name (any case) or a Unity key name: "left", "escape", "m", "`".
 	internal static KeyCode Code(string name)
 	{
 		string n = name.Trim().ToLowerInvariant();
 		if (names.TryGetValue(n, out KeyCode k)) return k;
-		if (n.Length == 1 && char.IsDigit(n[0])) n = "alpha" + n;
 		if (n.All(char.IsLetterOrDigit) && !char.IsDigit(n[0]) && Enum.TryParse(n, true, out k)) return k;
 		throw new ArgumentException("Input Key named: " + name + " is unknown");
 	}

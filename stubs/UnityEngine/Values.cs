@@ -1,22 +1,16 @@
 // Stand-in for the Unity engine: value types (vectors, colors, rects, matrices), Mathf and UnityScript's Array.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine {
 
 public struct Vector2 {
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
-	public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-	public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-	public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-	public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 	public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
 	public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 	public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 	public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-	public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0})", x, y); }
 }
 
 public struct Vector3 {
@@ -37,7 +31,6 @@ public struct Vector3 {
 	public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 	public static bool operator ==(Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
 	public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-	public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", x, y, z); }
 }
 
 public struct Quaternion {
