@@ -87,13 +87,10 @@ public class Burnable : MonoBehaviour {
 		{
 			if( isExploded == false )
 			{
+				isExploded = true;
 				if( explosion )
 				{
 					Instantiate(explosion, transform.position, Quaternion.identity);
-					// isExploded is set only when an explosion prefab exists; otherwise a
-					// DelayedDestroy coroutine is started on every FixedUpdate until the object is
-					// gone.
-					isExploded = true;
 				
 					this.audio.Stop();
 					this.audio.volume = 1.5f;

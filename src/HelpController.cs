@@ -27,11 +27,11 @@ public class HelpController : MonoBehaviour {
 	{
 		GUI.depth = 11;
 		
-		// Only left clicks made after the banner has shown and while the menu is closed go on to
-		// the help hotspots.
-		if( UserStatus.hasBannerDisplayed && !UserStatus.isMenuDisplayed )
+		// Once the banner has shown, every event goes on to the help hotspots: left clicks toggle
+		// help, the rest draw the hover and stop the narration when the menu opens.
+		if( UserStatus.hasBannerDisplayed )
 		{
-			if ( Event.current != null && Event.current.type == EventType.MouseDown && Event.current.button == 0)
+			if ( Event.current != null )
 			{
 				gui.OnClicked(Input.mousePosition);
 			}

@@ -159,9 +159,9 @@ public class HelpGUI : UnityEngine.MonoBehaviour
             audioSource.clip = controller.components[region].audio;
             audioSource.Play();
         }
-        // isHelpEnabled turns on 0.2 s after the click.
+        // isHelpEnabled turns on 0.2 s after the click, unless help has ended by then.
         yield return new UnityEngine.WaitForSeconds(0.2f);
-        UserStatus.isHelpEnabled = true;
+        UserStatus.isHelpEnabled = enableHelpMode;
     }
     
     public virtual void EndHelp(){
@@ -244,7 +244,7 @@ public class HelpGUI : UnityEngine.MonoBehaviour
         UnityEngine.GUI.color = overlayColor;
         UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0f, 0f, bound.x+bound.width, bound.y), overlay);
         UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0f, bound.y, bound.x, UnityEngine.Screen.height-bound.y), overlay);
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(bound.x, bound.y+bound.height, UnityEngine.Screen.width - bound.x, UnityEngine.Screen.height-(bound.y-bound.height)), overlay);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(bound.x, bound.y+bound.height, UnityEngine.Screen.width - bound.x, UnityEngine.Screen.height-(bound.y+bound.height)), overlay);
         UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(bound.x+bound.width, 0f, UnityEngine.Screen.width-(bound.x+bound.width), bound.y+bound.height), overlay);
 
     }

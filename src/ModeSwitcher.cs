@@ -33,19 +33,21 @@ public class ModeSwitcher : UnityEngine.MonoBehaviour
         if(UserStatus.isMouseIdle || UserStatus.isHelpEnabled || UserStatus.isMenuDisplayed || UnityEngine.Input.GetMouseButton(1)){
             isDisplayed = false;
             isDelayDisplayed = false;
+            CancelInvoke("delayDisplayInfo");
             UnityEngine.Screen.showCursor = UserStatus.isHelpEnabled || UserStatus.isMenuDisplayed;
         }
         else if(!UserStatus.hasBannerDisplayed) {
             isDisplayed = false;
             UnityEngine.Screen.showCursor = true;
             isDelayDisplayed = false;
+            CancelInvoke("delayDisplayInfo");
         }
         else{
             isDisplayed = true;
             UnityEngine.Screen.showCursor = true;
-            // Called every frame while the dock shows, so isDelayDisplayed turns true about 0.5 s
-            // after the dock first appears.
-            Invoke("delayDisplayInfo", 0.5f);
+            // Queued once when the dock appears, so isDelayDisplayed turns true about 0.5 s
+            // after it; hiding the dock cancels it.
+            if(!isDelayDisplayed && !IsInvoking("delayDisplayInfo")) Invoke("delayDisplayInfo", 0.5f);
         }
     }
     public virtual void delayDisplayInfo(){

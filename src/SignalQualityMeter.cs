@@ -183,11 +183,12 @@ public void OnGUI() {
               GUILayout.Space(5);
               
 	            GUILayout.Label("0x");
-	            // On Send the text is parsed as hex, so it must hold a byte value, 00 to FF.
+	            // On Send the text is parsed as hex; only a byte value, 00 to FF, is sent.
 	            configByte = GUILayout.TextField(configByte, 3, GUILayout.Width(25));
 	            
-	            if(GUILayout.Button("Send"))
-	              GameHelper.SendMessageToAll("OnTransmitByte", byte.Parse(configByte, NumberStyles.AllowHexSpecifier), SendMessageOptions.DontRequireReceiver);
+	            byte configValue;
+	            if(GUILayout.Button("Send") && byte.TryParse(configByte, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out configValue))
+	              GameHelper.SendMessageToAll("OnTransmitByte", configValue, SendMessageOptions.DontRequireReceiver);
               GUILayout.Space(15);
             GUILayout.EndHorizontal();
 	        GUILayout.EndVertical();
@@ -302,11 +303,11 @@ public void OnGUI() {
 	}
 	
 	public void StartRescan() {
-		// Query serial ports by brute forcing every port, or a system file
+		// With no initial port typed, the port that last connected is queried again
 		RuntimePlatform hostPlatform = Application.platform;
     	// On Windows this builds a device path, so "3" becomes \\.\COM3. Elsewhere the typed name
     	// is used as is.
-    	string defaultHost = hostPlatform == RuntimePlatform.WindowsPlayer ? "\\\\.\\COM" + initialPortName : initialPortName;
+    	string defaultHost = initialPortName == String.Empty ? portName : hostPlatform == RuntimePlatform.WindowsPlayer ? "\\\\.\\COM" + initialPortName : initialPortName;
     
 		GameHelper.SendMessageToAll("OnRequestPortScan", enableDemoMode ? "DemoMode" : defaultHost, SendMessageOptions.DontRequireReceiver);
   	}

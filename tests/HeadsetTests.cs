@@ -49,7 +49,7 @@ public class HeadsetTests {
 	}
 
 	[Fact]
-	public void ALostHeadsetCountsDownToAReconnect () {
+	public void ALostHeadsetCountsDownToAReconnectOnItsPort () {
 		using( Headset headset = new Headset() ) {
 			Play.Begin();
 			Play.Connect(headset, Headset.Values(70, 40));
@@ -58,6 +58,11 @@ public class HeadsetTests {
 			Assert.True(Play.Until(() => Play.Shows("label: Reconnecting...")));
 			Assert.True(Play.Shows("button: Stop"));
 			Assert.Equal(0, Play.Driver.headsetData.attention);
+
+			Assert.True(Play.Until(headset.Pending));
+			headset.Accept();
+			headset.Send(Headset.Values(60, 40));
+			Assert.True(Play.Until(() => Play.Shows("button: Disconnect") && Play.Driver.headsetData.attention == 60));
 		}
 	}
 

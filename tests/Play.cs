@@ -136,6 +136,8 @@ public class Headset : IDisposable {
 
 	public void Drop () { client.Close(); }
 
+	public bool Pending () { return listener.Pending(); }
+
 	public void Dispose () {
 		if( client != null ) client.Close();
 		listener.Stop();

@@ -153,6 +153,7 @@ public class MonoBehaviour : Behaviour {
 	{
 		Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, rate = repeatRate });
 	}
+	public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.method == methodName && !i.cancelled); }
 	public void CancelInvoke() { CancelInvoke(null); }
 	public void CancelInvoke(string methodName)
 	{
