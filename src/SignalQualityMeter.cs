@@ -244,9 +244,11 @@ public void OnGUI() {
 	    
         GUILayout.BeginVertical(GUILayout.Height(elementHeight));
         	GUILayout.FlexibleSpace();
-	        // This button leaves the state unchanged. The scan callbacks move it on.
-	        if(GUILayout.Button(Localizer.Content["connectionpanel"]["stop"], GUILayout.Width(100)))
+	        // Back to Disconnected first, so the failed scan that follows starts no new countdown.
+	        if(GUILayout.Button(Localizer.Content["connectionpanel"]["stop"], GUILayout.Width(100))) {
+	        	state = State.Disconnected;
 	           	GameHelper.SendMessageToAll("OnRequestPortScanCancel",null,SendMessageOptions.DontRequireReceiver);
+	        }
 	    GUILayout.EndVertical();
   		break;
   	}

@@ -49,7 +49,7 @@ public class HeadsetTests {
 	}
 
 	[Fact]
-	public void ALostHeadsetCountsDownToAReconnectOnItsPort () {
+	public void ALostHeadsetCountsDownToAReconnectOnItsPortThatStopEnds () {
 		using( Headset headset = new Headset() ) {
 			Play.Begin();
 			Play.Connect(headset, Headset.Values(70, 40));
@@ -63,6 +63,13 @@ public class HeadsetTests {
 			headset.Accept();
 			headset.Send(Headset.Values(60, 40));
 			Assert.True(Play.Until(() => Play.Shows("button: Disconnect") && Play.Driver.headsetData.attention == 60));
+
+			// Stop while retrying ends the reconnect
+			headset.Drop();
+			Assert.True(Play.Until(() => Engine.Screen.Contains("label: Retrying")));
+			Play.Click("Stop");
+			Play.Frames(6);
+			Assert.True(Play.Shows("button: Connect"));
 		}
 	}
 
