@@ -84,7 +84,7 @@ public static class PlayerPrefs {
 			}
 	}
 
-	public static void Save()
+	static void Save()
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(Engine.PrefsFile)));
 		File.WriteAllLines(Engine.PrefsFile, Values.Select(p => p.Key + "=" + p.Value));
