@@ -12,8 +12,8 @@ public class RawLineController : MonoBehaviour {
 	public virtual void  Start (){
 		// Needs a GameObject named ThinkGear carrying a DataController in the scene, or the
 		// polling below throws every tick.
-		thinkGearClient = (DataController)GameObject.Find("ThinkGear").GetComponent(typeof(DataController)) as DataController;
-		rawLine = (RawLine)GetComponent(typeof(RawLine)) as RawLine;
+		thinkGearClient = GameObject.Find("ThinkGear").GetComponent(typeof(DataController)) as DataController;
+		rawLine = GetComponent(typeof(RawLine)) as RawLine;
 		// Polls every 0.01 seconds from the start, independent of frame rate.
 		InvokeRepeating("UpdateRawLine", 0, 0.01f);
 	}

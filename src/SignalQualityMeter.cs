@@ -58,7 +58,7 @@ public class SignalQualityMeter : MonoBehaviour {
     
     // Get GUI info	
     	guiSkin = Localizer.Skins["thinkgear"];
-		buttonStyle = ((GUISkin)Localizer.Skins["main"]).GetStyle("langbutton");
+		buttonStyle = Localizer.Skins["main"].GetStyle("langbutton");
 	}
 	
 	public void UpdateMeter() {

@@ -82,7 +82,7 @@ public class VisualizationController : MonoBehaviour {
 		oldCurveColors = new UnityScript.Lang.Array();
 		oldLineObjects = new UnityScript.Lang.Array();
 		
-		client = (DataController)GameObject.Find("ThinkGear").GetComponent(typeof(DataController)) as DataController;
+		client = GameObject.Find("ThinkGear").GetComponent(typeof(DataController)) as DataController;
 		mainCamera = Camera.main;
 		
 		Relayout();
@@ -165,7 +165,7 @@ public class VisualizationController : MonoBehaviour {
 		line.material = currentVisualization.lineMaterial;
 		line.SetWidth(currentVisualization.lineWidth, currentVisualization.lineWidth);
 		line.SetColors(currentColor, currentColor);
-		cameraDistanceVector = new Vector3(0, 0, (float)currentVisualization.cameraDistance);
+		cameraDistanceVector = new Vector3(0, 0, currentVisualization.cameraDistance);
 		
 		// Targets change once a second; the per-frame SmoothDamp in SetCurrentPoints fills the gap
 		// between updates.
