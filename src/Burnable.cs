@@ -98,10 +98,10 @@ public class Burnable : MonoBehaviour {
 					this.audio.PlayOneShot(explosionSound);
 				}
 				
-				Renderer[] r = this.GetComponentsInChildren<Renderer>();
+				Renderer[] renderers = this.GetComponentsInChildren<Renderer>();
 				// Renderers are hidden at once so the object vanishes while the explosion plays
 				// out its 0.9 s delay.
-				foreach(Renderer renderer in r) renderer.enabled = false;
+				foreach(Renderer renderer in renderers) renderer.enabled = false;
 				
 				StartCoroutine(DelayedDestroy(0.9f));
 			}

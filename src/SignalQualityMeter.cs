@@ -306,11 +306,10 @@ public void OnGUI() {
 	
 	public void StartRescan() {
 		// With no initial port typed, the port that last connected is queried again
-		RuntimePlatform hostPlatform = Application.platform;
     	// On Windows this builds a device path, so "3" becomes \\.\COM3. Elsewhere the typed name
     	// is used as is.
-    	string defaultHost = initialPortName == String.Empty ? portName : hostPlatform == RuntimePlatform.WindowsPlayer ? "\\\\.\\COM" + initialPortName : initialPortName;
+    	string rescanPortName = initialPortName == String.Empty ? portName : Application.platform == RuntimePlatform.WindowsPlayer ? "\\\\.\\COM" + initialPortName : initialPortName;
     
-		GameHelper.SendMessageToAll("OnRequestPortScan", enableDemoMode ? "DemoMode" : defaultHost, SendMessageOptions.DontRequireReceiver);
+		GameHelper.SendMessageToAll("OnRequestPortScan", enableDemoMode ? "DemoMode" : rescanPortName, SendMessageOptions.DontRequireReceiver);
   	}
 }

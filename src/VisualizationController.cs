@@ -176,7 +176,7 @@ public class VisualizationController : MonoBehaviour {
 		// Set the bar colors to have the same lighting as the current line colors
 		if (powerSpectrumGraph) {
 			// Expects at least eight lineColors and barColors entries.
-			for (int i=0; i<8; i++) {
+			for (int i=0; i<axesCount; i++) {
 				Color tempColor = currentVisualization.lineColors[i];
 				tempColor.a = tempColor.a * 0.7f;
 				powerSpectrumGraph.barColors[i] = tempColor;
@@ -251,7 +251,7 @@ public class VisualizationController : MonoBehaviour {
 		var angleStep = 2*Mathf.PI/axesCount;
 		var angle = 0.0f;
 		var anchor = 0;
-		var tempHSPos = 0.0f;
+		var longestLength = 0.0f;
 		
 		// Log10 compresses the wide range of band powers; a power of zero gives negative infinity.
 		float[] values = new float[] {	Mathf.Log10(client.headsetData.delta),
@@ -271,8 +271,8 @@ public class VisualizationController : MonoBehaviour {
 			var length = client.IsOffHead ? 1.0f : Mathf.Clamp(data[i].NormalizedValue*0.4f+0.6f, 0.2f, 1.0f); 
 			
 			// Strict comparison, so on a tie the lowest band index sets the colour.
-			if (length > tempHSPos) {
-				tempHSPos = length;
+			if (length > longestLength) {
+				longestLength = length;
 				anchor = i;
 			}
 
