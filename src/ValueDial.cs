@@ -38,7 +38,7 @@ public class ValueDial : MonoBehaviour {
     private Color currentColor; // The currently displaying color (will go to active color)
     private Color dialCenterColor;
     
-    private Texture2D labelType;
+    private Texture2D activeLabelTexture;
 
     public void Awake() {
     }
@@ -48,9 +48,9 @@ public class ValueDial : MonoBehaviour {
     /// </summary>
     public void Start() {
       if (Localizer.appLanguage == Localizer.Language.Chinese)
-        labelType = labelTextureChina;
+        activeLabelTexture = labelTextureChina;
       else
-        labelType = labelTexture;
+        activeLabelTexture = labelTexture;
       
       // Repeats every 0.5 s so the rects follow screen size changes.
       InvokeRepeating("Relayout", 0, 0.5f); // Ready to relayout on a scene change
@@ -58,9 +58,9 @@ public class ValueDial : MonoBehaviour {
     
     public void OnLanguageChanged() {
       if (Localizer.appLanguage == Localizer.Language.Chinese)
-        labelType = labelTextureChina;
+        activeLabelTexture = labelTextureChina;
       else
-        labelType = labelTexture;
+        activeLabelTexture = labelTexture;
     }
 
     public void Relayout() {
@@ -153,7 +153,7 @@ public class ValueDial : MonoBehaviour {
 
       GUI.color = Color.white;
       GUI.DrawTexture(buttonOverlayRect,buttonOverlayTexture);
-      GUI.DrawTexture(labelRect, labelType);
+      GUI.DrawTexture(labelRect, activeLabelTexture);
     }
     
     // Stop relayouting rects (sometimes this is strange!)
